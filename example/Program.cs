@@ -64,7 +64,8 @@ public static class Program {
 		AudioSource music = game.InputTextField.GetComponent<AudioSource> ();
 		int state = -1;
 		for (int frame = 1; ; frame++) {
-			// One typed key is pressed a frame, the rest wait; but for Backspace, a key's character is its code.
+			// One typed key is pressed a frame, the rest wait. A key's character is its code, but for
+			// Backspace, which the terminal sends as DEL.
 			if (Console.KeyAvailable) {
 				ConsoleKeyInfo key = Console.ReadKey (true);
 				Engine.Frame (key.Key == ConsoleKey.Backspace ? KeyCode.Backspace : (KeyCode)char.ToLower (key.KeyChar));
