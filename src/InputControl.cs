@@ -350,10 +350,10 @@ public class InputControl : MonoBehaviour {
 	// Turns on an item upon successful completion
 	IEnumerator enableItem(int i){
 		yield return new WaitForSeconds(0.5f);
-		if(i == 1)TeddyModel.GetComponent<MeshRenderer> ().enabled = true;
-		else if(i == 2)SodaModel.GetComponent<MeshRenderer> ().enabled = true;
-		else if(i == 3)BookModel.GetComponent<MeshRenderer> ().enabled = true;
-		else if(i == 4)UmbrellaModel.GetComponent<MeshRenderer> ().enabled = true;
+		if(i == 1 && TeddyComplete)TeddyModel.GetComponent<MeshRenderer> ().enabled = true;
+		else if(i == 2 && SodaComplete)SodaModel.GetComponent<MeshRenderer> ().enabled = true;
+		else if(i == 3 && BookComplete)BookModel.GetComponent<MeshRenderer> ().enabled = true;
+		else if(i == 4 && UmbrellaComplete)UmbrellaModel.GetComponent<MeshRenderer> ().enabled = true;
 	}
 	
 	// Game endin' animation
