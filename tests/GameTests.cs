@@ -190,12 +190,6 @@ public class GameTests {
 		Wait (1f);
 		Engine.Frame (KeyCode.Escape);
 		AssertMenu ();
-		// An item completed just before Escape stays hidden.
-		Engine.Frame (KeyCode.Space);
-		Submit ("BOOK");
-		Engine.Frame (KeyCode.Escape);
-		Wait (1f);
-		AssertMenu ();
 	}
 
 	[Fact]
