@@ -20,8 +20,8 @@ public class InputControl : MonoBehaviour {
 	public GameObject SphereRed = null;
 	public Material SphereFade;
 
-	private Animator anim;
-	private Animator anim2;
+	private Animator rightArmAnim;
+	private Animator leftArmAnim;
 	private TextMesh textField;
 
 	public string[] TeddyAlt;
@@ -50,8 +50,8 @@ public class InputControl : MonoBehaviour {
 		startPos = PlayerCharacter.transform.position;
 		particleController.GetComponentInChildren<ParticleSystem> ().Stop ();
 		startTextColor = textField.color;
-		anim = RightArm.GetComponentInChildren<Animator> ();
-		anim2 = LeftArm.GetComponentInChildren<Animator> ();
+		rightArmAnim = RightArm.GetComponentInChildren<Animator> ();
+		leftArmAnim = LeftArm.GetComponentInChildren<Animator> ();
 		resetToMenu ();
 	}
 	
@@ -81,8 +81,8 @@ public class InputControl : MonoBehaviour {
 		BookComplete = false;
 		UmbrellaComplete = false;
 		// Initialize animations
-		anim.SetBool ("Win", false);
-		anim2.SetBool ("Win", false);
+		rightArmAnim.SetBool ("Win", false);
+		leftArmAnim.SetBool ("Win", false);
 		// Reset player
 		PlayerCharacter.GetComponent<Rigidbody> ().useGravity = false;
 		PlayerCharacter.GetComponent<Rigidbody> ().velocity = new Vector3 (0f, 0f, 0f);
@@ -326,7 +326,7 @@ public class InputControl : MonoBehaviour {
 		{
 			textField.color = Color.green;
 			// Only the right arm plays the build trigger; both arms share the Win flag.
-			anim.SetTrigger("Build");
+			rightArmAnim.SetTrigger("Build");
 		}
 		else
 		{
@@ -358,8 +358,8 @@ public class InputControl : MonoBehaviour {
 	
 	// Game endin' animation
 	IEnumerator winAnim(){
-		anim.SetBool("Win", true);
-		anim2.SetBool("Win", true);
+		rightArmAnim.SetBool("Win", true);
+		leftArmAnim.SetBool("Win", true);
 		// Expects at least two particle systems under SodaStream; both are started and stopped by
 		// index 0 and 1.
 		ParticleSystem[] sodaList = SodaStream.GetComponentsInChildren<ParticleSystem> ();
