@@ -247,7 +247,7 @@ public class InputControl : MonoBehaviour {
 	void successEvent(int partNum){
 		// Success and miss share the same cooldown coroutine, so typing is blocked and the field
 		// is cleared after 0.5 s on a miss or 2.5 s on a hit.
-		StartCoroutine (misstakeCD (true));
+		StartCoroutine (typingCooldown (true));
 		if (partNum == 1) Debug.Log ("You Pressed the right key (Teddy)");
 		if (partNum == 2) Debug.Log ("You Pressed the right key (Soda)");
 		if (partNum == 3) Debug.Log ("You Pressed the right key (Book)");
@@ -271,7 +271,7 @@ public class InputControl : MonoBehaviour {
 	
 	// Mistake. Pauses input a bit
 	void missEvent(){
-		StartCoroutine (misstakeCD (false));
+		StartCoroutine (typingCooldown (false));
 		this.transform.SendMessage("playWrong");
 		Debug.Log("You missed");
 	}
@@ -321,8 +321,8 @@ public class InputControl : MonoBehaviour {
 	}
 	
 	// If player enters incorrect guess, clear it up
-	IEnumerator misstakeCD(bool Condition) {
-		if(Condition)
+	IEnumerator typingCooldown(bool success) {
+		if(success)
 		{
 			textField.color = Color.green;
 			// Only the right arm plays the build trigger; both arms share the Win flag.
@@ -337,7 +337,7 @@ public class InputControl : MonoBehaviour {
 		// A coroutine from an earlier submit can still finish and reset canType, text and colour
 		// after a newer one has started.
 		yield return new WaitForSeconds(0.5f);
-		if(Condition)
+		if(success)
 		{
 			yield return new WaitForSeconds(2f);
 		}
