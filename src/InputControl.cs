@@ -118,7 +118,7 @@ public class InputControl : MonoBehaviour {
 			// Input
 			if (canType) getAlphabeticalInput ();
 			getSubmitInput ();
-			getReturnInput ();
+			getEscapeInput ();
 			
 			// Camera Shake
 			camShake ();
@@ -235,8 +235,8 @@ public class InputControl : MonoBehaviour {
 		}
 	}
 	
-	// Return input field
-	void getReturnInput(){
+	// Escape returns to the menu
+	void getEscapeInput(){
 		if(Input.GetKeyDown(KeyCode.Escape))
 		{
 			resetToMenu();
