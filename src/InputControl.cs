@@ -348,12 +348,12 @@ public class InputControl : MonoBehaviour {
 	}
 	
 	// Turns on an item upon successful completion
-	IEnumerator enableItem(int i){
+	IEnumerator enableItem(int partNum){
 		yield return new WaitForSeconds(0.5f);
-		if(i == 1 && TeddyComplete)TeddyModel.GetComponent<MeshRenderer> ().enabled = true;
-		else if(i == 2 && SodaComplete)SodaModel.GetComponent<MeshRenderer> ().enabled = true;
-		else if(i == 3 && BookComplete)BookModel.GetComponent<MeshRenderer> ().enabled = true;
-		else if(i == 4 && UmbrellaComplete)UmbrellaModel.GetComponent<MeshRenderer> ().enabled = true;
+		if(partNum == 1 && TeddyComplete)TeddyModel.GetComponent<MeshRenderer> ().enabled = true;
+		else if(partNum == 2 && SodaComplete)SodaModel.GetComponent<MeshRenderer> ().enabled = true;
+		else if(partNum == 3 && BookComplete)BookModel.GetComponent<MeshRenderer> ().enabled = true;
+		else if(partNum == 4 && UmbrellaComplete)UmbrellaModel.GetComponent<MeshRenderer> ().enabled = true;
 	}
 	
 	// Game endin' animation
